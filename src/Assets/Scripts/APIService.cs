@@ -233,7 +233,10 @@ public class APIService
     public static void showSponsorPay(string appId, string token, string vc)
     {
         if (!sponsorPayStarted)
+        {
         SponsorPayPluginMonoBehaviour.PluginInstance.Start(appId, GALLENIAUtil.getPlayer().nickName, token);
+            sponsorPayStarted = true;
+        }
 
         GALLENIAUtil.getInstance().doStartCoRoutine(delegate() {
 

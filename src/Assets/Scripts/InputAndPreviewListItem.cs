@@ -1,0 +1,12 @@
+public class InputAndPreviewListItem : GenericListItem
+{
+    /// <summary>
+    /// What the player typed
+    /// </summary>
+    public string input = "";
+
+    public string getValue()
+    {
+        return input;
+    }
+}
