@@ -31,7 +31,6 @@ public class SaveSpot : MonoBehaviour
     {
         if (!Application.isEditor)
         {
-            PlayerAttackComponent player = GALLENIAUtil.getPlayer();
             if (alwaysCheckin)
             {
                 checkin(alwaysCheckin);
