@@ -234,7 +234,7 @@ public class APIService
     {
         if (!sponsorPayStarted)
         {
-        SponsorPayPluginMonoBehaviour.PluginInstance.Start(appId, GALLENIAUtil.getPlayer().nickName, token);
+            SponsorPayPluginMonoBehaviour.PluginInstance.Start(appId, GALLENIAUtil.getPlayer().nickName, token);
             sponsorPayStarted = true;
         }
 
